@@ -31,7 +31,7 @@ public class gameProperties : MonoBehaviour {
 
 	public int zombieNum;
 	public int killNum;
-	public float backgroundScrollSpeed;
+	public float backgroundScrollSpeed = InitBackgroundScrollSpeed;
 	//最高記録
 	public int highestRecord;
 
