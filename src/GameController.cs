@@ -186,6 +186,7 @@ public class GameController : MonoBehaviour {
     }
 	// Update is called once per frame
 	void Update () {
+		ScrollBackground();
 		if (!isGamePause) {
 			touchDetect();
 			if (isMovingCat) {
