@@ -503,8 +503,8 @@ public class GameController : MonoBehaviour {
 	
 	//照準の判定
 	public virtual void OnTouch(int channel) {
-		// isTouchHold is reset here only and never set, so in practice the guard depends on the
-		// move and pause flags.
+		// isTouchHold is set by FailedHold for half a second after a miss, so a tap in that moment
+		// is ignored.
 		if (!isMovingCat && !isGamePause && !isTouchHold) {
 			if (!isSpecialMode) {
 				// currentCatNum always points at the lowest cat still on screen; a wrong lane
@@ -695,6 +695,12 @@ public class GameController : MonoBehaviour {
 	}
 	//失敗したら一瞬に打てないようにする。
 	public virtual void FailedHold() {
+		isTouchHold = true;
+		Invoke("EndFailedHold",0.5f);
+	}
+
+	public virtual void EndFailedHold() {
+		isTouchHold = false;
 	}
 	
 	//失敗のアニメーションをプレイする。  mouthAnimationで
