@@ -205,26 +205,25 @@ public class PausePanelController : MonoBehaviour
             }
             else
             {
-                createNum = 0;
-                isCountFinish = true;
-                scoreText.Text = GP.GetScore(GP.killNum).ToString();
-                MoveOutZombie();
-                audio.Stop();
-                StartCoroutine(ShowStars());
-                // Cancelling here stops the repeat, so the finish steps run only once.
-                CancelInvoke("CreateCats");
+                FinishCount();
             }
         }
         else
         {
-            createNum = 0;
-            isCountFinish = true;
-            scoreText.Text = GP.GetScore(GP.killNum).ToString();
-            MoveOutZombie();
-            audio.Stop();
-            StartCoroutine(ShowStars());
-            CancelInvoke("CreateCats");
+            FinishCount();
         }
+    }
+    
+    public virtual void FinishCount()
+    {
+        createNum = 0;
+        isCountFinish = true;
+        scoreText.Text = GP.GetScore(GP.killNum).ToString();
+        MoveOutZombie();
+        audio.Stop();
+        StartCoroutine(ShowStars());
+        // Cancelling here stops the repeat, so the finish steps run only once.
+        CancelInvoke("CreateCats");
     }
     
     public virtual void MoveOutZombie()
@@ -277,26 +276,24 @@ public class PausePanelController : MonoBehaviour
         if (IsInvoking("CreateCats")) CancelInvoke("CreateCats");
         if (createNum < positionArray.Length -1 )
         {
-            // createNum is not advanced inside this loop, so every instance uses the same position
-            // and head type.
+            // Each kill gets a head of its own type at its own position.
             for (int x = 0; x < positionArray.Length; x++)
             {
-            if (createNum < gameProperties.catType1BoundNum)
+            if (x < gameProperties.catType1BoundNum)
                 {
-                    UnityEngine.Object.Instantiate((UnityEngine.Object)((GameObject)(UnityEngine.Resources.Load("Prefabs/catHead1", typeof(GameObject)))), positionArray[createNum], Quaternion.identity);
+                    UnityEngine.Object.Instantiate((UnityEngine.Object)((GameObject)(UnityEngine.Resources.Load("Prefabs/catHead1", typeof(GameObject)))), positionArray[x], Quaternion.identity);
                 }
-                else if (createNum < gameProperties.catType2BoundNum)
+                else if (x < gameProperties.catType2BoundNum)
                 {
-                    UnityEngine.Object.Instantiate((UnityEngine.Object)((GameObject)(UnityEngine.Resources.Load("Prefabs/catHead2", typeof(GameObject)))), positionArray[createNum], Quaternion.identity);
+                    UnityEngine.Object.Instantiate((UnityEngine.Object)((GameObject)(UnityEngine.Resources.Load("Prefabs/catHead2", typeof(GameObject)))), positionArray[x], Quaternion.identity);
                 }
                 else
                 {
-                    UnityEngine.Object.Instantiate((UnityEngine.Object)((GameObject)(UnityEngine.Resources.Load("Prefabs/catHead3", typeof(GameObject)))), positionArray[createNum], Quaternion.identity);
+                    UnityEngine.Object.Instantiate((UnityEngine.Object)((GameObject)(UnityEngine.Resources.Load("Prefabs/catHead3", typeof(GameObject)))), positionArray[x], Quaternion.identity);
                 }
             }
         }
-        // Only sets the flags; it does not show stars or move the panels.
-        createNum = 0;
-        isCountFinish = true;
+        // Then the count ends as CreateCats ends it: the final score, the panels and the stars.
+        FinishCount();
     }
 }
