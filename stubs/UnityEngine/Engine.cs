@@ -76,15 +76,13 @@ namespace UnityEngine
             return live.Where(o => o.active).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(which).ToArray();
         }
 
-        // Calls a method without parameters by name, public or not; false when the object has none.
-        internal static bool Call(object target, string method)
+        // Calls a method without parameters by name, public or not, when the object has one.
+        internal static void Call(object target, string method)
         {
             var key = (target.GetType(), method);
             if (!methods.TryGetValue(key, out var info))
                 methods[key] = info = key.Item1.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            if (info == null) return false;
-            info.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
-            return true;
+            if (info != null) info.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
 
         internal static void Schedule(MonoBehaviour owner, string method, float seconds, float repeat)
