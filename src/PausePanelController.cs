@@ -141,11 +141,12 @@ public class PausePanelController : MonoBehaviour
         for (int x = 0; x < positionArray.Length; x++)
         {
             ref Vector3 temp = ref positionArray[x];
-            // Cells wrap every gameProperties.catNumberInRow; with 7 per row, index 9 sits in
-            // column 2, 92 units right of firstCatOffset. Y never changes, so rows overlap.
-            temp = firstCatOffset + new Vector3(x % gameProperties.catNumberInRow * cellOffsetX, 0, 0);
+            // Cells wrap every gameProperties.catNumberInRow, each row one cell below the last;
+            // with 7 per row, index 9 sits in column 2 of row 1, 92 right of and 46 below
+            // firstCatOffset.
+            temp = firstCatOffset + new Vector3(x % gameProperties.catNumberInRow * cellOffsetX, -(x / gameProperties.catNumberInRow) * cellOffsetX, 0);
             ref Vector3 temp2 = ref destPositionArray[x];
-            temp2 = secondCatOffset + new Vector3(x % gameProperties.catNumberInRow * cellOffsetX2, 0, 0);
+            temp2 = secondCatOffset + new Vector3(x % gameProperties.catNumberInRow * cellOffsetX2, -(x / gameProperties.catNumberInRow) * cellOffsetX2, 0);
         }
         // Per-kill score share so the running total can climb evenly; guarded because dividing by
         // zero kills would fail.

@@ -207,6 +207,7 @@ public class GameTests : IDisposable
         Run("wait 63");
         Assert.Equal(GP.GetScore(200).ToString(), Results.scoreText.Text);
         Assert.All(Results.stars, star => Assert.True(star.active));
+        Assert.Equal(200, Shown("normalCat").Select(l => l.Split(" alpha")[0]).Distinct().Count());
         Run("press GameOverPanel MainMenu");
         Assert.Null(GameObject.Find("GameOverPanel"));
         Assert.NotNull(GameObject.Find("MainMenuPanel"));
