@@ -16,7 +16,7 @@ public class startCountEffect : MonoBehaviour{
 	}
 	
 	public void FadeOut () {
-		FadeMaterial.Do (renderer.material, EZAnimation.ANIM_MODE.By, new Color(0.5f, 0.5f, 0.5f, 1.0f),
+		FadeMaterial.Do (renderer.material, EZAnimation.ANIM_MODE.FromTo, new Color(0.5f, 0.5f, 0.5f, 1.0f),
 		                 new Color(0.5f, 0.5f, 0.5f, 0.0f), EZAnimation.linear, lifeTime, 0f,
 		                 null, anim => DissMiss());
 	}
