@@ -421,6 +421,12 @@ public class GameController : MonoBehaviour {
 
 		// These arrays are rebuilt every round, so old cat Transforms must be destroyed below
 		// before new ones fill them.
+		// The last cats that CheckAndChangeCat hid are inactive, and the tag search skips them.
+		if (normalCats != null) {
+			for (var i = 0; i < normalCats.Length; i++) {
+				if (normalCats[i] != null) Destroy(normalCats[i].gameObject);
+			}
+		}
 		normalCats = new Transform[gameProperties.normalCatsNumber];
 		normalCatsChannel = new int[gameProperties.normalCatsNumber];
 		specialCats = new Transform[gameProperties.normalCatsNumber];
