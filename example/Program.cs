@@ -44,6 +44,7 @@ public static class Program
                 Play(FrameTime);
                 break;
             case "press" when words.Length == 3:
+                Play(FrameTime);
                 var targets = words[1] == "*" ? Engine.live.ToArray() : new[] { GameObject.Find(words[1]) };
                 if (targets.Contains(null)) Console.WriteLine("no live object named " + words[1]);
                 else foreach (var target in targets) target.SendMessage(words[2]);

@@ -230,7 +230,6 @@ public class GameTests : IDisposable
         Assert.Empty(Shown("PausePanel"));
         Assert.True(Game.gameTimer < timer);
         Run("press GameController PauseGame");
-        Run("wait 0.03");
         Run("press PausePanel MainMenu");
         Assert.Empty(GameObject.FindGameObjectsWithTag("normalCat"));
         Assert.NotNull(GameObject.Find("MainMenuPanel"));
