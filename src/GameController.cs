@@ -461,7 +461,7 @@ public class GameController : MonoBehaviour {
 
 		// The next cat to be recycled takes the level entry after those already placed, so the
 		// level sequence continues without repeating.
-		channelIndex = gameProperties.normalCatsNumber - 1;	
+		channelIndex = gameProperties.normalCatsNumber;	
 		catPanel.transform.localPosition = new Vector3(720,-200,0);
 		isBackgroundBegin = true;
 		AnimatePosition.Do(catPanel.gameObject, EZAnimation.ANIM_MODE.By,catPanel.position + new Vector3(0,480,0), catPanel.position, EZAnimation.sinusIn, 3.5f, 0, null, null);
@@ -613,9 +613,9 @@ public class GameController : MonoBehaviour {
 		if (channelIndex >= 200 - 1 && channelIndex < 200 + gameProperties.normalCatsNumber - 1) {
 			normalCats[currentCatNum].GetComponent<PackedSprite>().PlayAnim("run_cat5");
 		}
-		// From entry 249 on, recycled cats are hidden so the last cats run out as the 250-kill end
-		// nears.
-		if (channelIndex >= 250 - 1) {
+		// From entry 250 on, the cats after the 250th are hidden so the last cats run out as the
+		// 250-kill end nears.
+		if (channelIndex >= 250) {
 			isLastCats = true;
 		}
 		if (isLastCats)

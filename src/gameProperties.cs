@@ -22,7 +22,7 @@ public class gameProperties : MonoBehaviour {
 	public static float InitGameTime = 60;
 	//エフェクトの回転の角度
 	public static float[] randomRotation = new float[] {0, 72, 144, 216, 288};
-	//レベルごとのネコの列　9レベル、各250匹
+	//レベルごとのネコの列　9レベル、各250匹と隠れる後ろの1匹
 	public static int[][] ChannelInLevel;
 	public static bool isTorchable = true;
 	public static bool isTorchEnable;
@@ -38,7 +38,7 @@ public class gameProperties : MonoBehaviour {
 	static gameProperties () {
 		ChannelInLevel = new int[9][];
 		for (var level = 0; level < ChannelInLevel.Length; level++) {
-			ChannelInLevel[level] = new int[250];
+			ChannelInLevel[level] = new int[250 + 1];
 			var seed = level * 7919 + 1;
 			for (var i = 0; i < ChannelInLevel[level].Length; i++) {
 				seed = (seed * 1103515245 + 12345) & 0x7fffffff;
