@@ -128,20 +128,20 @@ public class GameController : MonoBehaviour {
 		// デバイスの型によって、必要な部分だけ或いは全部を変える。
 		if  (gameProperties.DeviceType == 2)
 		{
-			backgroundCamera.orthographicSize = (float)284;
-			pauseBtnTrans.localPosition = new Vector3((float)-112, pauseBtnTrans.localPosition.y, pauseBtnTrans.localPosition.z);
-			scoreTrans.localPosition = new Vector3((float)106, scoreTrans.localPosition.y, scoreTrans.localPosition.z);
+			backgroundCamera.orthographicSize = 284;
+			pauseBtnTrans.localPosition = new Vector3(-112, pauseBtnTrans.localPosition.y, pauseBtnTrans.localPosition.z);
+			scoreTrans.localPosition = new Vector3(106, scoreTrans.localPosition.y, scoreTrans.localPosition.z);
 		}
 		else if(gameProperties.DeviceType == 3) 
 		{
-			backgroundCamera.orthographicSize = (float)266;
-			pauseBtnTrans.localPosition = new Vector3((float)-120, pauseBtnTrans.localPosition.y, pauseBtnTrans.localPosition.z);
-			scoreTrans.localPosition = new Vector3((float)102, scoreTrans.localPosition.y, scoreTrans.localPosition.z);
+			backgroundCamera.orthographicSize = 266;
+			pauseBtnTrans.localPosition = new Vector3(-120, pauseBtnTrans.localPosition.y, pauseBtnTrans.localPosition.z);
+			scoreTrans.localPosition = new Vector3(102, scoreTrans.localPosition.y, scoreTrans.localPosition.z);
 		}
 
 		//Setting the variables
-		screenLength = (float) 680;
-		screenWidth = (float) 246;
+		screenLength = 680;
+		screenWidth = 246;
 		// With a normal cat count of N, each cell is 680 / N units high; for N = 8 that is 85.
 		cellLength = screenLength / gameProperties.normalCatsNumber;
 		// Each lane is 246 / channel count units wide; with 3 lanes that is 82.
@@ -451,8 +451,8 @@ public class GameController : MonoBehaviour {
 			// is the one to hit first.
 			var toPos = new Vector3(normalCatsChannel[i] * cellWidth,i * cellLength,-1);
 
-			var temp = Instantiate(normalCatPref, catPanel.position + toPos,Quaternion.Euler(-65,0,0)) as GameObject;
-			normalCats[i] = temp.transform;
+			var cat = Instantiate(normalCatPref, catPanel.position + toPos,Quaternion.Euler(-65,0,0)) as GameObject;
+			normalCats[i] = cat.transform;
 			normalCats[i].parent = catPanel;
 			// Cats start fully transparent and NormalCatAppear fades them in.
 			normalCats[i].renderer.material.color = new Color(0.5f,0.5f,0.5f,0);
@@ -644,16 +644,15 @@ public class GameController : MonoBehaviour {
 		return null;
 	}
 	public virtual Vector3 GetRotation(){
-		var temp = new Vector3();
-		temp = new Vector3(0,0,gameProperties.randomRotation[randomRotationIndex]);
+		var rotation = new Vector3(0,0,gameProperties.randomRotation[randomRotationIndex]);
 		// Rotations are taken from a fixed list in order rather than at random, wrapping at the
 		// end.
-		if (randomRotationIndex < (gameProperties.randomRotation).Length - 1) {
+		if (randomRotationIndex < gameProperties.randomRotation.Length - 1) {
 			randomRotationIndex ++;
 		} else {
 			randomRotationIndex = 0;
 		}
-		return temp;
+		return rotation;
 	}
 	//叫ぶされてきた猫は表彰したら　課題を更新する
 	public virtual void Score() {
