@@ -140,13 +140,11 @@ public class PausePanelController : MonoBehaviour
         destPositionArray = new Vector3[GP.killNum];
         for (int x = 0; x < positionArray.Length; x++)
         {
-            ref Vector3 temp = ref positionArray[x];
             // Cells wrap every gameProperties.catNumberInRow, each row one cell below the last;
             // with 7 per row, index 9 sits in column 2 of row 1, 92 right of and 46 below
             // firstCatOffset.
-            temp = firstCatOffset + new Vector3(x % gameProperties.catNumberInRow * cellOffsetX, -(x / gameProperties.catNumberInRow) * cellOffsetX, 0);
-            ref Vector3 temp2 = ref destPositionArray[x];
-            temp2 = secondCatOffset + new Vector3(x % gameProperties.catNumberInRow * cellOffsetX2, -(x / gameProperties.catNumberInRow) * cellOffsetX2, 0);
+            positionArray[x] = firstCatOffset + new Vector3(x % gameProperties.catNumberInRow * cellOffsetX, -(x / gameProperties.catNumberInRow) * cellOffsetX, 0);
+            destPositionArray[x] = secondCatOffset + new Vector3(x % gameProperties.catNumberInRow * cellOffsetX2, -(x / gameProperties.catNumberInRow) * cellOffsetX2, 0);
         }
         // Per-kill score share so the running total can climb evenly; guarded because dividing by
         // zero kills would fail.
@@ -159,36 +157,33 @@ public class PausePanelController : MonoBehaviour
         // With zero kills, it finishes on the first tick without spawning.
         if (GP.killNum != 0) 
         {
-            GameObject tempObject = null;
-            {
-                tempObject = ((GameObject)(UnityEngine.Object.Instantiate((UnityEngine.Object)((GameObject)(UnityEngine.Resources.Load("Prefabs/normalCat", typeof(GameObject)))), positionArray[createNum], Quaternion.identity)));
-            }
-            tempObject.transform.parent = this.transform;
+            var cat = (GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/normalCat", typeof(GameObject)), positionArray[createNum], Quaternion.identity);
+            cat.transform.parent = this.transform;
             // The bound numbers pick the sprite animation by kill index and are expected to
             // ascend.
             if (createNum < gameProperties.catType1BoundNum)
             {
-                (((PackedSprite)tempObject.GetComponent(typeof(PackedSprite)))).PlayAnim("run_cat1");
+                cat.GetComponent<PackedSprite>().PlayAnim("run_cat1");
             }
             else if (createNum < gameProperties.catType2BoundNum)
             {
-                (((PackedSprite)tempObject.GetComponent(typeof(PackedSprite)))).PlayAnim("run_cat2");
+                cat.GetComponent<PackedSprite>().PlayAnim("run_cat2");
             }
             else if (createNum < gameProperties.catType3BoundNum)
             {
-                (((PackedSprite)tempObject.GetComponent(typeof(PackedSprite)))).PlayAnim("run_cat3");
+                cat.GetComponent<PackedSprite>().PlayAnim("run_cat3");
             }
             else if (createNum < gameProperties.catType4BoundNum)
             {
-                (((PackedSprite)tempObject.GetComponent(typeof(PackedSprite)))).PlayAnim("run_cat4");
+                cat.GetComponent<PackedSprite>().PlayAnim("run_cat4");
             }
             else
             {
-                (((PackedSprite)tempObject.GetComponent(typeof(PackedSprite)))).PlayAnim("run_cat5");
+                cat.GetComponent<PackedSprite>().PlayAnim("run_cat5");
             }
             
             AnimatePosition.Do(
-                                tempObject,
+                                cat,
                                 EZAnimation.ANIM_MODE.To,
                                 destPositionArray[createNum],
                                 EZAnimation.sinusOut,
@@ -282,15 +277,15 @@ public class PausePanelController : MonoBehaviour
             {
             if (x < gameProperties.catType1BoundNum)
                 {
-                    UnityEngine.Object.Instantiate((UnityEngine.Object)((GameObject)(UnityEngine.Resources.Load("Prefabs/catHead1", typeof(GameObject)))), positionArray[x], Quaternion.identity);
+                    UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/catHead1", typeof(GameObject)), positionArray[x], Quaternion.identity);
                 }
                 else if (x < gameProperties.catType2BoundNum)
                 {
-                    UnityEngine.Object.Instantiate((UnityEngine.Object)((GameObject)(UnityEngine.Resources.Load("Prefabs/catHead2", typeof(GameObject)))), positionArray[x], Quaternion.identity);
+                    UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/catHead2", typeof(GameObject)), positionArray[x], Quaternion.identity);
                 }
                 else
                 {
-                    UnityEngine.Object.Instantiate((UnityEngine.Object)((GameObject)(UnityEngine.Resources.Load("Prefabs/catHead3", typeof(GameObject)))), positionArray[x], Quaternion.identity);
+                    UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/catHead3", typeof(GameObject)), positionArray[x], Quaternion.identity);
                 }
             }
         }
