@@ -67,12 +67,12 @@ public class mainMenuController : MonoBehaviour {
 			Destroy(flashLightBtn);
 		}
 			
-		GC = GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(GameController))as GameController;
+		GC = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
 		
 		// Scales the start button between 1.0 and 1.2 and back, with pingPong set so it repeats;
 		// the -0.8 start delay comes before the 1.0 second duration.
 		AnimateScale.Do(startBtn, EZAnimation.ANIM_MODE.FromTo,new Vector3(1.0f,1.0f,1.0f),new Vector3(1.2f, 1.2f, 1.2f),
-			EZAnimation.sinusInOut, (float)-0.8f , (float)1.0f, null, null ).pingPong=true;
+			EZAnimation.sinusInOut, -0.8f, 1.0f, null, null ).pingPong=true;
 		
 		isBtnTouch=false;
 		
