@@ -601,16 +601,16 @@ public class GameController : MonoBehaviour {
 		Debug.Log("channelIndex = " + channelIndex);
 		// A recycled cat reaching kill milestones 50, 100, 150 and 200 switches to the next face;
 		// the window of normalCatsNumber entries covers every cat placed after the milestone.
-		if (channelIndex >= 50 - 1 && channelIndex < 50 + gameProperties.normalCatsNumber - 1) {
+		if (channelIndex >= gameProperties.catType1BoundNum - 1 && channelIndex < gameProperties.catType1BoundNum + gameProperties.normalCatsNumber - 1) {
 			normalCats[currentCatNum].GetComponent<PackedSprite>().PlayAnim("run_cat2");
 		}
-		if (channelIndex >= 100 - 1 && channelIndex < 100 + gameProperties.normalCatsNumber - 1) {
+		if (channelIndex >= gameProperties.catType2BoundNum - 1 && channelIndex < gameProperties.catType2BoundNum + gameProperties.normalCatsNumber - 1) {
 			normalCats[currentCatNum].GetComponent<PackedSprite>().PlayAnim("run_cat3");
 		}
-		if (channelIndex >= 150 - 1 && channelIndex < 150 + gameProperties.normalCatsNumber - 1) {
+		if (channelIndex >= gameProperties.catType3BoundNum - 1 && channelIndex < gameProperties.catType3BoundNum + gameProperties.normalCatsNumber - 1) {
 			normalCats[currentCatNum].GetComponent<PackedSprite>().PlayAnim("run_cat4");
 		}
-		if (channelIndex >= 200 - 1 && channelIndex < 200 + gameProperties.normalCatsNumber - 1) {
+		if (channelIndex >= gameProperties.catType4BoundNum - 1 && channelIndex < gameProperties.catType4BoundNum + gameProperties.normalCatsNumber - 1) {
 			normalCats[currentCatNum].GetComponent<PackedSprite>().PlayAnim("run_cat5");
 		}
 		// From entry 250 on, the cats after the 250th are hidden so the last cats run out as the
